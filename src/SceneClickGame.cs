@@ -1,0 +1,56 @@
+using UnityEngine;
+using List = System.Collections.Generic.List<object>;
+using Dict = System.Collections.Generic.Dictionary<object, object>;
+
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using Spine;
+using DG.Tweening.Core;
+using Independent;
+using UnityEngine.Events;
+
+public class SceneClickGame : SceneBase {
+  private static bool s_FirstTimeLoadedClickGameScene = true;
+
+  public SceneClickGame() {}
+
+  private void OnEnable() {
+
+  }
+
+  private void OnDisable() {
+
+  }
+
+  private void Awake() {
+    // The planet art is loaded only if it is not already resident, which avoids a reload when this
+    // scene is re-entered. The collection name is built from the active planet's def id.
+    if (!Singleton<SpriteCollectionManager>.Instance.SpriteCollectionCurrentlyLoaded(SpriteCollectionType.Planet)) {
+      Singleton<SpriteCollectionManager>.Instance.LoadSpriteCollection(SpriteCollectionType.Planet, string.Format("Planet{0}SpriteCollection", Singleton<PlayerDataManager>.Instance.activePlanetDef.defId), "cave_wall_overlay", "IsoBlockBottoms", "IsoTiles");
+    }
+    // Pending save data is applied before ClickGame is created, so the game starts from the loaded
+    // state.
+    Singleton<PlayerDataManager>.Instance.CheckAndLoadPendingBase64SaveData();
+    Singleton<ClickGame>.EnsurePrefab("ClickGame", null);
+  }
+
+  protected override void Start() {
+    if (Singleton<PlayerDataManager>.Instance.saveDataIsNewerThanGameSaveVersion) {
+      // The number 8 is written into the message as the game's save version. It must be kept in
+      // step with the save format.
+      string version = L.Get("GameSaveVersionError").Replace("[save_version]", Singleton<PlayerDataManager>.Instance.gameSaveVersion.ToString()).Replace("[game_save_version]", 8.ToString()).Replace("[game_version]", "v" + Constants.GAME_VERSION);
+      ErrorHandler.ShowErrorMessageBox(version, false);
+    }
+    base.Start();
+    // The static flag survives scene reloads, so startup time is logged once per app run.
+    if (s_FirstTimeLoadedClickGameScene) {
+      s_FirstTimeLoadedClickGameScene = false;
+      Session.Log("Time.realtimeSinceStartup: {0:0.000} seconds", Time.realtimeSinceStartup);
+    }
+  }
+
+  private void OnDestroy() {
+
+  }
+}
