@@ -4,6 +4,7 @@ using Dict = System.Collections.Generic.Dictionary<object, object>;
 
 using System;
 using System.Collections.Generic;
+using DG.Tweening;
 
 /// <summary>
 /// Prototype of an endless isometric dig: tile layers scroll up one layer per click, and the dirt

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// The idle digger shown in PopupDiggerDetails; offsetX/offsetY place it relative to the popup's
+/// spine position marker.
+/// </summary>
+public class DiggerForDetailsPopup : SpineCharacterBase
+{
+    public float offsetX;
+    public float offsetY;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        AddAnimation("idle", true);
+    }
+
+    private void OnEnable()
+    {
+        PlayAnimation("idle", true);
+    }
+}

@@ -1,0 +1,24 @@
+/// <summary>
+/// Shows error messages to the player in a one-button popup.
+/// </summary>
+public class ErrorHandler : Singleton<ErrorHandler>
+{
+    /// <summary>
+    /// logAsError also writes the message to the error log, otherwise it goes to the normal log.
+    /// </summary>
+    public static void ShowErrorMessageBox(string message, bool logAsError)
+    {
+        if (logAsError)
+        {
+            Debug.LogError("ErrorHandler: {0}", message);
+        }
+        else
+        {
+            Session.Log("ErrorHandler: {0}", message);
+        }
+        PopupDataMessageOneButton popupData = new PopupDataMessageOneButton();
+        popupData.headingText = L.Get("ErrorHeading");
+        popupData.message = message;
+        Singleton<PopupManager>.Instance.ShowPopupOnStack<PopupMessageOneButton>(popupData, true, 0.8f);
+    }
+}

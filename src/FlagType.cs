@@ -1,0 +1,13 @@
+/// <summary>
+/// One-time flags kept in the game save.
+/// </summary>
+public enum FlagType
+{
+	SUBMIT_BULK_ADS_WATCHED_ANALYTICS = 0,
+	SHOW_PURCHASE_ALL_DIGGER_UPGRADES_LIST_ITEM = 1,
+	SHOW_HERO_SKILL_LIST_ITEMS = 2,
+	FOLLOWED_ON_TWITTER = 3,
+	LIKED_ON_FACEBOOK = 4,
+	MORE_GAMES_CLICKED = 5,
+	PRIVACY_POLICY_ACCEPTED = 6
+}

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Free diamonds for visiting the game's pages: one FreeDiamondsListItem per page the player has
+/// not been rewarded for yet, stacked downwards from listParent.
+/// </summary>
+public class PopupDiamondStore : PopupBase
+{
+	public tk2dUIItem closeButton;
+	public GameObject listParent;
+	public float itemGapVertical = 5f;
+	
+	
+	private List<FreeDiamondsListItem> mListItems = new List<FreeDiamondsListItem>();
+	
+	
+	private void OnEnable()
+	{
+		closeButton.OnClick += HandleCloseClicked;
+	}
+	
+	
+	private void OnDisable()
+	{
+		closeButton.OnClick -= HandleCloseClicked;
+	}
+	
+	
+	private void HandleCloseClicked()
+	{
+		Singleton<PopupManager>.Instance.DismissPopup();
+	}
+	
+	
+	public override void SetData( IGuiData thePopupData )
+	{
+		base.SetData(thePopupData);
+		
+		PlayerDataManager playerDataManager = Singleton<PlayerDataManager>.Instance;
+		// A page already rewarded, whose flag is set, gets no row.
+		AddListItemIfNotRewarded(FreeDiamondsListItemType.TWITTER, playerDataManager.FlagIsSet(FlagType.FOLLOWED_ON_TWITTER));
+		AddListItemIfNotRewarded(FreeDiamondsListItemType.FACEBOOK, playerDataManager.FlagIsSet(FlagType.LIKED_ON_FACEBOOK));
+		AddListItemIfNotRewarded(FreeDiamondsListItemType.MORE_GAMES, playerDataManager.FlagIsSet(FlagType.MORE_GAMES_CLICKED));
+		
+		// Rows are centred on their position, so each goes half its height below the previous one.
+		float y = 0f;
+		for( int i = 0; i < mListItems.Count; i++ )
+		{
+			float height = mListItems[i].GetHeight();
+			mListItems[i].transform.SetLocalPositionY(y - height / 2f);
+			y -= height + itemGapVertical;
+		}
+	}
+	
+	
+	private void AddListItemIfNotRewarded( FreeDiamondsListItemType listItemType, bool rewarded )
+	{
+		if( rewarded )
+		{
+			return;
+		}
+		
+		FreeDiamondsListItem listItem = Helpers.CreateInstance<FreeDiamondsListItem>("FreeDiamondsListItem", listParent.transform);
+		listItem.Initialize(listItemType);
+		mListItems.Add(listItem);
+	}
+	
+	
+	private void Update()
+	{
+		if( UnityEngine.Input.GetKeyDown(KeyCode.Escape) && !Singleton<ModalDialogManager>.Instance.dialogIsShowing && !Singleton<CalloutManager>.Instance.calloutIsShowing )
+		{
+			HandleCloseClicked();
+		}
+	}
+	
+	
+	public List<FreeDiamondsListItem> listItems
+	{
+		get { return mListItems; }
+	}
+}
