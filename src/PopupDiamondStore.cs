@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Free diamonds for visiting the game's pages: one FreeDiamondsListItem per page the player has
-/// not been rewarded for yet, stacked downwards from listParent.
+/// Free diamonds for visiting the game's pages: one FreeDiamondsListItem per page, stacked
+/// downwards from listParent.
 /// </summary>
 public class PopupDiamondStore : PopupBase
 {
@@ -37,11 +37,9 @@ public class PopupDiamondStore : PopupBase
 	{
 		base.SetData(thePopupData);
 		
-		PlayerDataManager playerDataManager = Singleton<PlayerDataManager>.Instance;
-		// A page already rewarded, whose flag is set, gets no row.
-		AddListItemIfNotRewarded(FreeDiamondsListItemType.TWITTER, playerDataManager.FlagIsSet(FlagType.FOLLOWED_ON_TWITTER));
-		AddListItemIfNotRewarded(FreeDiamondsListItemType.FACEBOOK, playerDataManager.FlagIsSet(FlagType.LIKED_ON_FACEBOOK));
-		AddListItemIfNotRewarded(FreeDiamondsListItemType.MORE_GAMES, playerDataManager.FlagIsSet(FlagType.MORE_GAMES_CLICKED));
+		AddListItem(FreeDiamondsListItemType.TWITTER);
+		AddListItem(FreeDiamondsListItemType.FACEBOOK);
+		AddListItem(FreeDiamondsListItemType.MORE_GAMES);
 		
 		// Rows are centred on their position, so each goes half its height below the previous one.
 		float y = 0f;
@@ -54,13 +52,8 @@ public class PopupDiamondStore : PopupBase
 	}
 	
 	
-	private void AddListItemIfNotRewarded( FreeDiamondsListItemType listItemType, bool rewarded )
+	private void AddListItem( FreeDiamondsListItemType listItemType )
 	{
-		if( rewarded )
-		{
-			return;
-		}
-		
 		FreeDiamondsListItem listItem = Helpers.CreateInstance<FreeDiamondsListItem>("FreeDiamondsListItem", listParent.transform);
 		listItem.Initialize(listItemType);
 		mListItems.Add(listItem);

@@ -1,15 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The look and state of a button that can be turned off. While disabled its tk2dUIItem is
-/// disabled, so it delivers no clicks, and its sprite is greyed.
+/// The look and state of a button that can be turned off. It sits on the button's object; while
+/// disabled the tk2dUIItem there is disabled, so it delivers no clicks, and its sprite is greyed.
 /// </summary>
 public class UpDownDisabledButton : MonoBehaviour
 {
 	private static readonly Color DISABLED_COLOR = new Color(0.5f, 0.5f, 0.5f, 1f);
 	
 	
-	public tk2dUIItem uiItem;
 	public tk2dBaseSprite buttonSprite;
 	
 	
@@ -22,7 +21,7 @@ public class UpDownDisabledButton : MonoBehaviour
 		set
 		{
 			mDisabled = value;
-			uiItem.enabled = !value;
+			GetComponent<tk2dUIItem>().enabled = !value;
 			buttonSprite.color = value ? DISABLED_COLOR : Color.white;
 		}
 	}

@@ -154,9 +154,9 @@ public class tk2dUIItem : MonoBehaviour {
 
   public event System.Action OnClick;
 
-  // Only an item that is shown can be clicked.
+  // Only an item that is shown and enabled can be clicked.
   public void SimulateClick() {
-    if (gameObject.activeInHierarchy && OnClick != null) {
+    if (gameObject.activeInHierarchy && enabled && OnClick != null) {
       OnClick();
     }
   }

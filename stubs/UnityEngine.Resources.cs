@@ -101,9 +101,11 @@ namespace UnityEngine
         internal static void Fill(Component c, List<Type> path)
         {
             GameObject go = c.gameObject;
+            HashSet<string> placed = PlacedOnOtherFields(c);
             foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
                 Type type = f.FieldType;
-                if (f.IsInitOnly || f.GetValue(c) != null) {
+                // A field the json places on another field's object is filled there, by ApplyJson.
+                if (f.IsInitOnly || f.GetValue(c) != null || placed.Contains(f.Name)) {
                     continue;
                 }
                 if (type == typeof(GameObject)) {
@@ -122,6 +124,21 @@ namespace UnityEngine
             ApplyJson(c, path);
         }
 
+        // The fields that the prefab's json puts on another field's object.
+        private static HashSet<string> PlacedOnOtherFields(Component c)
+        {
+            HashSet<string> names = new HashSet<string>();
+            string json = Resources.PrefabJson(c.gameObject.mPrefabName);
+            if (json != null) {
+                using (JsonDocument doc = JsonDocument.Parse(json)) {
+                    if (doc.RootElement.TryGetProperty(c.GetType().Name, out JsonElement values)) {
+                        names.UnionWith(values.EnumerateObject().Where(p => p.Value.ValueKind == JsonValueKind.String).Select(p => p.Name));
+                    }
+                }
+            }
+            return names;
+        }
+
         private static GameObject NewChild(GameObject parent, string name)
         {
             GameObject child = new GameObject(name, parent.mAsset);
@@ -138,7 +155,8 @@ namespace UnityEngine
         }
 
         // Values for this component type from the prefab's json; a number for a list of components
-        // means that many placeholder children holding that type.
+        // means that many placeholder children holding that type, and another field's name puts a
+        // component on that field's object.
         private static void ApplyJson(Component c, List<Type> path)
         {
             string json = Resources.PrefabJson(c.gameObject.mPrefabName);
@@ -161,6 +179,12 @@ namespace UnityEngine
                             list.Add(NewHolder(c.gameObject, f.Name + i, element, path));
                         }
                         f.SetValue(c, list);
+                    }
+                    else if (p.Value.ValueKind == JsonValueKind.String && CanCreate(f.FieldType)) {
+                        // A field's name as the value: this component sits on that field's object, as
+                        // a button's parts share one object in a prefab.
+                        GameObject target = (Json.FindField(c.GetType(), p.Value.GetString()).GetValue(c) as Component).gameObject;
+                        f.SetValue(c, target.GetComponent(f.FieldType) ?? target.AddComponent(f.FieldType, path.Append(f.FieldType).ToList()));
                     }
                     else {
                         f.SetValue(c, Json.Read(p.Value, f.FieldType, f.GetValue(c)));
