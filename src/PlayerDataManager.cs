@@ -410,14 +410,17 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 		Save();
 	}
 
+	/// <summary>
+	/// As with digger levels, the money is spent last, so the money listeners see the upgrade bought.
+	/// </summary>
 	public void PurchaseDiggerUpgrade( DefDiggerUpgrade def, bool spendMoney )
 	{
+		def.diggerUpgradeData.isPurchased = true;
+		ClickGame.Instance.player.RecalculateDps();
 		if( spendMoney )
 		{
 			SpendMoney(def.cost);
 		}
-		def.diggerUpgradeData.isPurchased = true;
-		ClickGame.Instance.player.RecalculateDps();
 		Save();
 	}
 	#endregion
