@@ -128,17 +128,18 @@ public static class Program
             privacy.acceptButton.SimulateClick();
             privacy.yesButton.SimulateClick();
         }
-        for (int i = 0; i < 40; i++)
+        // Taps until the first digger can be bought, as a player would.
+        DiggerListItem digger = UnityEngine.Object.FindObjectOfType<GameHud>().diggerListItems[0];
+        for (int i = 0; i < 300 && digger.upgradeUpDownDisabledButton.disabled; i++)
         {
             Host.QueueMouseDown(0);
             Host.RunFrames(6, FRAME_TIME);
         }
-        Host.RunFrames(60, FRAME_TIME);
         PlayerDataManager data = Singleton<PlayerDataManager>.Instance;
-        Console.WriteLine("Money {0}, layer {1}", data.curMoney, data.curLayerId);
-        UnityEngine.Object.FindObjectOfType<GameHud>().diggerListItems[0].upgradeButtonUiItem.SimulateClick();
+        Console.WriteLine("Money {0:0.##}, layer {1}", data.curMoney, data.curLayerId);
+        digger.upgradeButtonUiItem.SimulateClick();
         Host.RunFrames(10 * 60, FRAME_TIME);
-        Console.WriteLine("Money {0}, layer {1}, digger 0 level {2}", data.curMoney, data.curLayerId, Singleton<DefDataManager>.Instance.GetDiggerDef(0).diggerData.level);
+        Console.WriteLine("Money {0:0.##}, layer {1}, digger 0 level {2}", data.curMoney, data.curLayerId, Singleton<DefDataManager>.Instance.GetDiggerDef(0).diggerData.level);
         Host.SendAppPause(true);
         Host.SendAppPause(false);
         Host.RunFrames(10, FRAME_TIME);
