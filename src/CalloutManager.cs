@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows one callout at a time: a short text pointing at a spot on screen. Popups leave Escape to
-/// an open callout.
+/// Shows one callout at a time: a short text pointing at a spot on screen, until the next tap.
+/// Popups leave Escape to an open callout.
 /// </summary>
 public class CalloutManager : Singleton<CalloutManager>
 {
@@ -25,9 +25,9 @@ public class CalloutManager : Singleton<CalloutManager>
 	}
 	
 	
-	public void HideCallout()
+	private void Update()
 	{
-		if( calloutIsShowing )
+		if( calloutIsShowing && Input.GetMouseButtonDown(0) )
 		{
 			mCalloutLabel.gameObject.SetActive(false);
 		}

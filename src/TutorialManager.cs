@@ -1,15 +1,10 @@
 /// <summary>
 /// Shows each tutorial hint at most once per save: the first request marks it viewed and shows
-/// its text, later ones do nothing.
+/// its text as a callout, later ones do nothing.
 /// </summary>
 public class TutorialManager : Singleton<TutorialManager>
 {
 	/// <summary>
-	/// The last tutorial shown in this run.
-	/// </summary>
-	public TutorialType lastShownTutorial { get; private set; }
-	
-	
 	/// <summary>
 	/// x and y are the world position the hint points at (0, 0 when it points at nothing in particular).
 	/// </summary>
@@ -22,8 +17,8 @@ public class TutorialManager : Singleton<TutorialManager>
 		}
 		
 		playerDataManager.SetTutorialViewed(tutorialType);
-		lastShownTutorial = tutorialType;
 		Session.Log("Tutorial {0} at ({1}, {2}): {3}", tutorialType, x, y, L.Get(GetTextKey(tutorialType)));
+		Singleton<CalloutManager>.Instance.ShowCallout(L.Get(GetTextKey(tutorialType)), x, y);
 	}
 	
 	

@@ -75,6 +75,12 @@ public class ShopTests
         // A bought upgrade cannot be bought again.
         Assert.True(upgradeRow.purchaseUpDownDisabledButton.disabled);
 
+        // The tutorial callout from the purchase keeps Escape until a tap hides it.
+        Assert.True(Singleton<CalloutManager>.Instance.calloutIsShowing);
+        Host.QueueKeyDown(KeyCode.Escape);
+        Game.Frames(1);
+        Assert.NotNull(Game.Find<PopupDiggerDetails>());
+        Game.Tap();
         Host.QueueKeyDown(KeyCode.Escape);
         Game.Frames(1);
         Assert.Null(Game.Find<PopupDiggerDetails>());
