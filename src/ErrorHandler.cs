@@ -16,6 +16,12 @@ public class ErrorHandler : Singleton<ErrorHandler>
         {
             Session.Log("ErrorHandler: {0}", message);
         }
+        // A failing save reports every write; the message already on top is not shown again.
+        PopupMessageOneButton topPopup = Singleton<PopupManager>.Instance.topPopup as PopupMessageOneButton;
+        if (topPopup != null && topPopup.messageLabel.text == message)
+        {
+            return;
+        }
         PopupDataMessageOneButton popupData = new PopupDataMessageOneButton();
         popupData.headingText = L.Get("ErrorHeading");
         popupData.message = message;

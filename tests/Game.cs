@@ -13,7 +13,7 @@ public static class Game
 {
     public static string dataPath;
 
-    public static void Boot(int width = 1080, int height = 1920, string path = null, bool acceptPrivacy = true)
+    public static void Boot(int width = 1080, int height = 1920, string path = null, bool acceptPrivacy = true, int frames = 6 * 60)
     {
         // Tweens live in the tween library, not in the scene, so a finished test's splash sequence
         // is killed before the next start.
@@ -21,7 +21,7 @@ public static class Game
         dataPath = path ?? Path.Combine(Path.GetTempPath(), "digtests", Guid.NewGuid().ToString("N"));
         Program.Start(width, height, dataPath);
         SceneManager.LoadScene("SceneStartup");
-        Frames(6 * 60);
+        Frames(frames);
         PopupPrivacyConfirmation privacy = UnityEngine.Object.FindObjectOfType<PopupPrivacyConfirmation>();
         if (acceptPrivacy && privacy != null)
         {

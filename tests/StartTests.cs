@@ -6,7 +6,11 @@ public class StartTests
     [Fact]
     public void StartupCreatesTheManagersAndRunsClickGame()
     {
-        Game.Boot(1080, 1920, null, false);
+        Game.Boot(1080, 1920, null, false, 60);
+        // The managers are made while the logo shows; the scene changes only after the last fade.
+        Assert.True(Singleton<PlayerDataManager>.exists);
+        Assert.NotNull(Game.Find<SceneStartup>());
+        Game.Frames(5 * 60);
         Assert.Equal(3, Constants.TEXTURE_QUALITY);
         Assert.Equal("3x", tk2dSystem.CurrentPlatform);
         Assert.Equal(60, Application.targetFrameRate);
