@@ -29,7 +29,7 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 	public delegate void StarterPackPurchased();
 	public static event StarterPackPurchased OnStarterPackPurchased;
 
-	private const string SAVE_FILE_NAME = "/taptapdig.ttd";
+	private const string SAVE_FILE_NAME = "/save.ttd";
 
 	/// <summary>
 	/// Base64 save data to apply on the next CheckAndLoadPendingBase64SaveData (debug menu, tests).

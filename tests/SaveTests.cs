@@ -4,7 +4,7 @@ using Xunit;
 
 public class SaveTests
 {
-    private static string saveFile { get { return Game.dataPath + "/taptapdig.ttd"; } }
+    private static string saveFile { get { return Game.dataPath + "/save.ttd"; } }
 
     // A new start on the same data folder with no quit before it, so nothing is saved on the way.
     private static void StartAgain()
