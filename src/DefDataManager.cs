@@ -39,11 +39,6 @@ public class DefDataManager : Singleton<DefDataManager>
 		return mGameDefs.heroes;
 	}
 
-	public DefHero GetHeroDef( int defId )
-	{
-		return mGameDefs.heroes.Find(d => d.defId == defId);
-	}
-
 	public List<DefAchievement> GetAchievementDefs()
 	{
 		return mGameDefs.achievements;
@@ -59,16 +54,6 @@ public class DefDataManager : Singleton<DefDataManager>
 		return mGameDefs.bosses;
 	}
 
-	public DefBoss GetBossDef( int defId )
-	{
-		return mGameDefs.bosses.Find(d => d.defId == defId);
-	}
-
-	public List<DefPlanet> GetPlanetDefs()
-	{
-		return mGameDefs.planets;
-	}
-
 	public DefPlanet GetPlanetDef( int defId )
 	{
 		return mGameDefs.planets.Find(d => d.defId == defId);
@@ -77,11 +62,6 @@ public class DefDataManager : Singleton<DefDataManager>
 	public DefDiamondBoost GetDiamondBoostDef( int index )
 	{
 		return mGameDefs.diamondBoosts[index];
-	}
-
-	public List<DefCashStoreItem> GetCashStoreItemDefs()
-	{
-		return mGameDefs.cashStoreItems;
 	}
 
 	public DefCashStoreItem GetCashStoreItemDef( int index )

@@ -9,5 +9,4 @@ public class DefDiamondBoost
 	public int defId;
 	public string name;
 	public int diamondCost;
-	public double fossilsMultiplier;
 }

@@ -84,10 +84,4 @@ public class ModalDialogManager : Singleton<ModalDialogManager>
 	{
 		get { return mCurrentDialog != null; }
 	}
-	
-	
-	public DialogBase currentDialog
-	{
-		get { return mCurrentDialog; }
-	}
 }

@@ -92,6 +92,7 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 		{
 			mPrevDateTime = DateTime.Now;
 			Save();
+			Session.Log("PlayerDataManager - app paused, game saved");
 		}
 		else
 		{
@@ -293,15 +294,6 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 		}
 	}
 
-	public void SpendRubies( int amount )
-	{
-		gameSave.rubies -= amount;
-		if( OnRubiesModified != null )
-		{
-			OnRubiesModified(gameSave.rubies, -amount);
-		}
-	}
-
 	public void AddPendingPrestigeFossils( double amount )
 	{
 		gameSave.pendingPrestigeFossils += amount;
@@ -477,13 +469,6 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 	public bool allowAnalytics
 	{
 		get { return gameSave.allowAnalytics; }
-	}
-
-	public void SetAllowAnalytics( bool allow )
-	{
-		gameSave.allowAnalytics = allow;
-		Constants.LOG_ANALYTICS = Constants.ALLOW_ANALYTICS && allow;
-		Save();
 	}
 
 	public string curSongName

@@ -97,10 +97,4 @@ public class PopupManager : Singleton<PopupManager>
 	{
 		get { return mPopupStack.Count > 0; }
 	}
-	
-	
-	public int numPopupsShowing
-	{
-		get { return mPopupStack.Count; }
-	}
 }

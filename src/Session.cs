@@ -1,18 +1,14 @@
 using System;
-using System.Collections.Generic;
 
 /// <summary>
-/// The game's log. Every line goes to the console and is kept in logLines.
+/// The game's log. Every line goes to the console.
 /// </summary>
 public class Session : Singleton<Session>
 {
-    public static List<string> logLines = new List<string>();
-
     public static void Log(string format, params object[] args)
     {
         // Plain messages are printed as they are, so braces in them are not read as a format.
         string line = (args == null || args.Length == 0) ? format : string.Format(format, args);
-        logLines.Add(line);
         Console.WriteLine(line);
     }
 }
