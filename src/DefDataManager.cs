@@ -101,14 +101,6 @@ public class DefDataManager : Singleton<DefDataManager>
 	}
 
 	/// <summary>
-	/// Chance, in percent, that an earthworm drops diamonds instead of coins.
-	/// </summary>
-	public double earthwormDiamondDropPercentChance
-	{
-		get { return mGameDefs.earthwormDiamondDropPercentChance; }
-	}
-
-	/// <summary>
 	/// Links every def to its data in the save, both ways. A def with no data in the save (a new
 	/// save, or a def added after it was made) gets a new entry with the starting values.
 	/// </summary>

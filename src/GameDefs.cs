@@ -22,5 +22,4 @@ public class GameDefs
 	public List<double> playerStatBaseValues;
 	public double startMoney;
 	public double damageBonusPerFossilPercent;
-	public double earthwormDiamondDropPercentChance;
 }
