@@ -29,6 +29,7 @@ public class GameHud : MonoBehaviour
 		bossesButton.OnClick += HandleBossesClicked;
 		planetProgressButton.OnClick += HandlePlanetProgressClicked;
 		PlayerDataManager.OnMoneyModified += HandleMoneyModified;
+		PopupDiggerDetails.OnDiggerDetailsPopupClosed += HandleDiggerDetailsPopupClosed;
 	}
 	
 	
@@ -38,6 +39,7 @@ public class GameHud : MonoBehaviour
 		bossesButton.OnClick -= HandleBossesClicked;
 		planetProgressButton.OnClick -= HandlePlanetProgressClicked;
 		PlayerDataManager.OnMoneyModified -= HandleMoneyModified;
+		PopupDiggerDetails.OnDiggerDetailsPopupClosed -= HandleDiggerDetailsPopupClosed;
 	}
 	
 	
@@ -100,6 +102,21 @@ public class GameHud : MonoBehaviour
 		for( int i = 0; i < heroListItems.Count; i++ )
 		{
 			heroListItems[i].RefreshUi();
+		}
+	}
+	
+	
+	/// <summary>
+	/// An upgrade bought in the details popup changes that digger's DPS and icons, so its row is
+	/// read again when the popup closes.
+	/// </summary>
+	private void HandleDiggerDetailsPopupClosed( int diggerDefId )
+	{
+		DiggerListItem diggerListItem = diggerListItems.Find(item => item.diggerDefId == diggerDefId);
+		if( diggerListItem != null )
+		{
+			diggerListItem.RefreshUi();
+			diggerListItem.RefreshUpgradeIconsUi();
 		}
 	}
 	

@@ -90,6 +90,31 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheDiggerRowShowsTheUpgradeBoughtInItsDetailsPopup()
+    {
+        Game.Boot();
+        DiggerListItem row = Game.game.gameHud.diggerListItems[0];
+        Game.data.AddMoney(1e6);
+        Game.game.buyQuantityAmount = 100;
+        row.upgradeButtonUiItem.SimulateClick();
+        string rowDps = row.damageLabel.text;
+        Assert.NotEqual(Color.white, row.diggerUpgradeIcons[0].iconSprite.color);
+
+        row.uiItem.SimulateClick();
+        PopupDiggerDetails popup = Game.Find<PopupDiggerDetails>();
+        popup.scrollingList.listItems[0].purchaseButtonUiItem.SimulateClick();
+        string popupDps = popup.diggerDpsLabel.text;
+        Assert.NotEqual(rowDps, popupDps);
+        Game.Tap();
+        popup.closeButton.SimulateClick();
+        Game.Frames(1);
+
+        Assert.Null(Game.Find<PopupDiggerDetails>());
+        Assert.Equal(popupDps, row.damageLabel.text);
+        Assert.Equal(Color.white, row.diggerUpgradeIcons[0].iconSprite.color);
+    }
+
+    [Fact]
     public void HeroLevelsRaiseTheClickDamage()
     {
         Game.Boot();
