@@ -37,9 +37,10 @@ public class PopupDiamondStore : PopupBase
 	{
 		base.SetData(thePopupData);
 		
-		AddListItem(FreeDiamondsListItemType.TWITTER);
-		AddListItem(FreeDiamondsListItemType.FACEBOOK);
-		AddListItem(FreeDiamondsListItemType.MORE_GAMES);
+		// A page whose claim flag is set has paid already and is not offered again.
+		AddListItem(FreeDiamondsListItemType.TWITTER, FlagType.FOLLOWED_ON_TWITTER);
+		AddListItem(FreeDiamondsListItemType.FACEBOOK, FlagType.LIKED_ON_FACEBOOK);
+		AddListItem(FreeDiamondsListItemType.MORE_GAMES, FlagType.MORE_GAMES_CLICKED);
 		
 		// Rows are centred on their position, so each goes half its height below the previous one.
 		float y = 0f;
@@ -52,8 +53,13 @@ public class PopupDiamondStore : PopupBase
 	}
 	
 	
-	private void AddListItem( FreeDiamondsListItemType listItemType )
+	private void AddListItem( FreeDiamondsListItemType listItemType, FlagType claimedFlag )
 	{
+		if( Singleton<PlayerDataManager>.Instance.FlagIsSet(claimedFlag) )
+		{
+			return;
+		}
+		
 		FreeDiamondsListItem listItem = Helpers.CreateInstance<FreeDiamondsListItem>("FreeDiamondsListItem", listParent.transform);
 		listItem.Initialize(listItemType);
 		mListItems.Add(listItem);

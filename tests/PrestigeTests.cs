@@ -72,7 +72,7 @@ public class PrestigeTests
     }
 
     [Fact]
-    public void AFreeDiamondsPageRewardsWhenTheAppComesBack()
+    public void AFreeDiamondsPageRewardsOnceWhenTheAppComesBack()
     {
         Game.Boot();
         PopupDiamondStore store = Singleton<PopupManager>.Instance.ShowPopupOnStack<PopupDiamondStore>(new PopupDataDiamondStore(UiTransitionType.None), true, 0.8f);
@@ -84,5 +84,13 @@ public class PrestigeTests
         Assert.Equal(FreeDiamondsListItem.NUM_FREE_DIAMONDS, Game.data.curDiamonds);
         Assert.True(Game.data.FlagIsSet(FlagType.LIKED_ON_FACEBOOK));
         Assert.Null(Game.Find<PopupDiamondStore>());
+
+        // The claimed page is not offered again; the other two stack without a gap.
+        store = Singleton<PopupManager>.Instance.ShowPopupOnStack<PopupDiamondStore>(new PopupDataDiamondStore(UiTransitionType.None), true, 0.8f);
+        Assert.Equal(2, store.listItems.Count);
+        string facebook = L.Get("FreeDiamondsFacebookDesc").Replace("[num]", FreeDiamondsListItem.NUM_FREE_DIAMONDS.ToString());
+        Assert.DoesNotContain(store.listItems, r => r.descLabel.text == facebook);
+        float step = store.listItems[0].GetHeight() + store.itemGapVertical;
+        Assert.Equal(store.listItems[0].transform.localPosition.y - step, store.listItems[1].transform.localPosition.y, 3);
     }
 }
