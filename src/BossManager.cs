@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Runs the timed bosses one after another: while a boss runs, earthworms may drop rubies; collecting
-/// bossFinalScore rubies before the time is up wins, running out of time loses. Either way the
-/// rewards wait for ClaimRewards, which starts the next boss (or the same one again after a loss).
+/// Runs the timed bosses one after another: while a boss runs, earthworms may drop rubies, counted
+/// in the boss's saved data; collecting bossFinalScore rubies before the time is up wins, running
+/// out of time loses. Either way the rewards wait for ClaimRewards, which starts the next boss (or
+/// the same one again after a loss).
 /// A finished boss keeps isBossTimeOver set until claimed, with time left only if it was won.
 /// Also counts down the watched-ad ruby drop boost and the cooldown of its offer.
 /// </summary>
@@ -20,7 +21,6 @@ public class BossManager
     private const double RUBY_DROP_CHANCE_INCREASE_FROM_AD_PERCENT = 20d;
 
     private Player mPlayer;
-    private int mBossRubies;
     private float mTimeUntilShowAdOfferS;
     private float mRubyDropIncreaseTimeRemainingS;
     private DateTime mPausedDateTime;
@@ -60,7 +60,7 @@ public class BossManager
         if (!bossData.isBossTimeOver && bossData.timeRemainingS <= 0f)
         {
             bossData.timeRemainingS = bossDef.DurationInSeconds();
-            mBossRubies = 0;
+            bossData.numRubiesCollected = 0;
         }
     }
 
@@ -102,8 +102,9 @@ public class BossManager
         {
             return;
         }
-        mBossRubies += numRubies;
-        if (mBossRubies >= currentBossDef.bossFinalScore)
+        DefBoss bossDef = currentBossDef;
+        bossDef.bossData.numRubiesCollected += numRubies;
+        if (bossDef.bossData.numRubiesCollected >= bossDef.bossFinalScore)
         {
             FinishBoss(true);
         }
@@ -207,7 +208,7 @@ public class BossManager
         }
     }
 
-    public int bossRubies { get { return mBossRubies; } }
+    public int bossRubies { get { return currentBossDef.bossData.numRubiesCollected; } }
 
     public bool showIncreaseRubyDropChanceAdOffer { get { return mTimeUntilShowAdOfferS <= 0f; } }
 

@@ -7,6 +7,8 @@ public class DataBoss
 	public int numTimesCompleted;
 	public float timeRemainingS;
 	public bool isBossTimeOver;
+	// Rubies collected during the current fight; reset when the boss starts again.
+	public int numRubiesCollected;
 
 	[NonSerialized]
 	public DefBoss bossDef;

@@ -80,6 +80,23 @@ public class BossTests
     }
 
     [Fact]
+    public void TheCollectedRubiesOfABossLastIntoASecondRun()
+    {
+        Game.Boot();
+        Game.game.CreateItemDrops(ItemDropType.RUBY, 17);
+        Game.Restart();
+        Assert.Equal(17, Game.game.bossManager.bossRubies);
+
+        OpenBosses();
+        Game.Frames(61, 60f);
+        Game.Frames(2);
+        DialogClaimBossRewards dialog = Game.Find<DialogClaimBossRewards>();
+        Assert.Contains("17", dialog.descLabel.text);
+        dialog.claimButton.SimulateClick();
+        Assert.Equal(0, Game.game.bossManager.bossRubies);
+    }
+
+    [Fact]
     public void TheAdBoostRaisesTheRubyChanceUntilItsCooldownEnds()
     {
         Game.Boot();
