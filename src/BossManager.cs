@@ -121,6 +121,10 @@ public class BossManager
             {
                 float durationHours = (bossDef.DurationInSeconds() - bossDef.bossData.timeRemainingS) / 3600f;
                 Singleton<AnalyticsManager>.Instance.LogBossCompleted(bossDef, durationHours);
+                if (bossDef.bossData.numTimesCompleted == 0)
+                {
+                    Singleton<AnalyticsManager>.Instance.LogBossFunnel(bossDef, bossDef.defId);
+                }
             }
             else
             {

@@ -111,6 +111,10 @@ public class HeroPrestigeListItem : BaseListItem
         if (Singleton<PlayerDataManager>.Instance.curPendingPrestigeFossils >= MIN_PENDING_FOSSILS_FOR_PRESTIGE
             || mPlayerDataManager.activePlanetData.currentlyComplete)
         {
+			if( mHasBeenInitialized && mLocked && Constants.LOG_ANALYTICS )
+			{
+				Singleton<AnalyticsManager>.Instance.LogPrestigeUnlocked();
+			}
 			mLocked = false;
 			darkOverlaySprite.gameObject.SetActive(false);
 			prestigeButtonLabelLocked.gameObject.SetActive(false);

@@ -329,7 +329,14 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 			if( value > planetData.bestLayerId )
 			{
 				planetData.bestLayerId = value;
+				int previousPercent = (int)planetData.furthestPercentComplete;
 				planetData.furthestPercentComplete = Math.Min(100f, 100f * value / activePlanetDef.numDiggableLayers);
+				// The funnel hears each new whole percent of the furthest progress.
+				int percent = (int)planetData.furthestPercentComplete;
+				if( Constants.LOG_ANALYTICS && percent > previousPercent )
+				{
+					Singleton<AnalyticsManager>.Instance.LogPlanetPercentCompleteFunnel(activePlanetDef, percent);
+				}
 			}
 		}
 	}

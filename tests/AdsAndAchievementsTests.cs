@@ -72,6 +72,26 @@ public class AdsAndAchievementsTests
     }
 
     [Fact]
+    public void PlaySendsThePrestigeUnlockPlanetFunnelAndBossFunnelEvents()
+    {
+        Game.Boot();
+        Game.game.player.SetClickDamage(1e9);
+        for (int i = 0; i < 10; i++)
+        {
+            Game.Tap(2);
+            Game.Frames(60);
+        }
+        Assert.Equal(10, Game.data.curLayerId);
+        Assert.Equal(Enumerable.Range(1, 10).Cast<object>(), Analytics.events.Where(e => e.name == "Planet0PercentComplete").Select(e => e.data["PercentComplete"]));
+        Assert.False(Game.game.gameHud.heroPrestigeListItem.prestigeUpDownDisabledButton.disabled);
+        Assert.Single(Analytics.events, e => e.name == "PrestigeUnlocked");
+
+        DefBoss boss = Game.game.bossManager.currentBossDef;
+        Game.game.CreateItemDrops(ItemDropType.RUBY, boss.bossFinalScore);
+        Assert.Equal(boss.defId, Assert.Single(Analytics.events, e => e.name == "BossFunnel").data["BossDefId"]);
+    }
+
+    [Fact]
     public void BulkAdsFunnelIsSentOnceAndAnalyticsFollowsTheSwitches()
     {
         Game.Boot();
