@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -98,10 +99,16 @@ public static class Program
         {
             GameObject tile = new GameObject(name + i);
             tile.transform.SetParent(parent);
-            tile.transform.localPosition = new Vector3(0f, i * 100f, 0f);
+            // Top first: the scene moves entry 0 to the bottom when it scrolls past.
+            tile.transform.localPosition = new Vector3(0f, (count - i - 1) * 100f, 0f);
             tiles.Add(tile.AddComponent<tk2dTiledSprite>());
         }
         return tiles;
+    }
+
+    private static string StripPositions(List<tk2dBaseSprite> tiles)
+    {
+        return string.Join(", ", tiles.Select(t => t.transform.position.y).OrderBy(y => y));
     }
 
     private static void PlayTileScene()
@@ -113,6 +120,11 @@ public static class Program
             Host.RunFrames(30, FRAME_TIME);
         }
         Console.WriteLine("Tile scene: {0} tiles", UnityEngine.Object.FindObjectsOfType<tk2dSprite>().Length);
+        IsoTilesFullTestWithBg full = UnityEngine.Object.FindObjectOfType<IsoTilesFullTestWithBg>();
+        if (full != null)
+        {
+            Console.WriteLine("Background at y {0}; walls at y {1}", StripPositions(full.dirtBgSprites), StripPositions(full.leftWallSprites));
+        }
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Analytics;
@@ -125,5 +126,17 @@ public class DigTests
         Game.Frames(30);
         Assert.Equal(60f, test.tilesParent.transform.position.y, 3);
         Assert.Equal(-6 * 60f, layer0.localPosition.y, 3);
+
+        // However far it scrolls, the background and each wall stay one strip, 100 apart.
+        for (int click = 1; click <= 8; click++)
+        {
+            foreach (List<tk2dBaseSprite> strip in new[] { test.dirtBgSprites, test.leftWallSprites, test.rightWallSprites })
+            {
+                float[] ys = strip.Select(t => t.transform.position.y).OrderBy(y => y).ToArray();
+                Assert.All(ys.Skip(1).Zip(ys, (upper, lower) => upper - lower), gap => Assert.Equal(100f, gap, 3));
+            }
+            Host.QueueMouseDown(0);
+            Game.Frames(30);
+        }
     }
 }
