@@ -135,9 +135,9 @@ public class PlayerDataManager : Singleton<PlayerDataManager>
 		GameSave injectedGameSave = null;
 		bool readsBack = GameSaveManager.ExtractSaveDataFromBase64String(pendingBase64SaveData, ref injectedAccountData, ref injectedGameSave);
 
-		mGameSaveManager.InjectSaveData(pendingBase64SaveData);
 		if( readsBack )
 		{
+			mGameSaveManager.InjectSaveData(pendingBase64SaveData);
 			Session.Log("PlayerDataManager - loaded pending base64 save data");
 			LinkSaveData();
 		}

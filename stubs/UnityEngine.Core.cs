@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -375,7 +374,8 @@ namespace UnityEngine
                 m.Invoke(b, args);
             }
             catch (TargetInvocationException e) {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                // As the engine does: the exception is logged and the frame goes on.
+                Host.LogError(b.GetType().Name + "." + name + ": " + e.InnerException);
             }
         }
 

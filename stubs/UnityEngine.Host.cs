@@ -12,6 +12,9 @@ namespace UnityEngine
         private static List<GameObject> sObjects = new List<GameObject>();
         private static Dictionary<string, Action> sScenes = new Dictionary<string, Action>();
 
+        // Errors the engine logged since the last Reset, e.g. exceptions thrown in a behaviour.
+        public static List<string> errors = new List<string>();
+
         // Raised once per frame after every Update and LateUpdate.
         public static event Action frameUpdated;
 
@@ -43,6 +46,7 @@ namespace UnityEngine
             }
             sObjects.Clear();
             sScenes.Clear();
+            errors.Clear();
             Time.Set(0f, 0f, 0);
             Input.Clear();
             Screen.Set(1080, 1920);
@@ -55,6 +59,13 @@ namespace UnityEngine
             Analytics.Analytics.Clear();
             Social.Clear();
             Purchasing.Store.Clear();
+        }
+
+        // An error line in the game's log, as the game's own errors are written.
+        internal static void LogError(string message)
+        {
+            errors.Add(message);
+            Console.WriteLine("ERROR " + message);
         }
 
         public static void Seed(int seed) { Random.sRandom = new System.Random(seed); }

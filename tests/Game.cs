@@ -43,6 +43,8 @@ public static class Game
     public static void Frames(int count, float deltaTime = 1f / 60f)
     {
         Host.RunFrames(count, deltaTime);
+        // A behaviour's exception is logged by the engine and would otherwise go unseen.
+        Assert.Empty(Host.errors);
     }
 
     public static void Tap(int count = 1)

@@ -58,20 +58,6 @@ public class PopupTests
         Assert.Equal("Something broke", popup.messageLabel.text);
         popup.okayButton.SimulateClick();
         Assert.Null(Game.Find<PopupMessageOneButton>());
-
-        // Saves that cannot be written tell the player once.
-        GameSaveManager.SAVES_DISABLED_DUE_TO_NO_DISK_SPACE = true;
-        try
-        {
-            Game.data.Save();
-            Game.data.Save();
-            Assert.Single(Object.FindObjectsOfType<PopupMessageOneButton>());
-            Assert.Equal(L.Get("ReleaseBuildErrorMessageLowMemory"), Game.Find<PopupMessageOneButton>().messageLabel.text);
-        }
-        finally
-        {
-            GameSaveManager.SAVES_DISABLED_DUE_TO_NO_DISK_SPACE = false;
-        }
     }
 
     [Fact]

@@ -77,6 +77,38 @@ public class SaveTests
     }
 
     [Fact]
+    public void OnAFullDiskTheMessageShowsOnceSavesStopAndFramesGoOn()
+    {
+        Game.Boot();
+        foreach (string name in new[] { "save.ttd", "save_bak.ttd", "PlayerPrefs.json" })
+        {
+            string path = Path.Combine(Game.dataPath, name);
+            File.Delete(path);
+            File.CreateSymbolicLink(path, "/dev/full");
+        }
+        try
+        {
+            Host.SendAppPause(true);
+            Host.SendAppPause(false);
+            Assert.True(GameSaveManager.SAVES_DISABLED_DUE_TO_NO_DISK_SPACE);
+            // The failed writes are logged, not thrown.
+            Assert.Contains(Host.errors, e => e.StartsWith("PlayerPrefs.Save"));
+            Assert.Contains(Host.errors, e => e.Contains("IOException"));
+            Host.errors.Clear();
+
+            Host.SendAppPause(true);
+            Game.Frames(60);
+            Assert.Empty(Host.errors);
+            Assert.Single(Object.FindObjectsOfType<PopupMessageOneButton>());
+            Assert.Equal(L.Get("ReleaseBuildErrorMessageLowMemory"), Game.Find<PopupMessageOneButton>().messageLabel.text);
+        }
+        finally
+        {
+            GameSaveManager.SAVES_DISABLED_DUE_TO_NO_DISK_SPACE = false;
+        }
+    }
+
+    [Fact]
     public void PendingBase64SaveDataIsAppliedBeforeTheGameStarts()
     {
         Game.Boot();
@@ -88,6 +120,7 @@ public class SaveTests
         Singleton<SceneManagerFentatra>.Instance.ChangeScene("ClickGame", false);
         Game.Frames(2);
         Assert.Equal(105d, Game.data.curMoney);
+        Assert.NotEqual("%%% not base64", PlayerPrefs.GetString(GameSaveManager.PLAYER_PREFS_NORMAL_KEY_NAME));
 
         PlayerDataManager.pendingBase64SaveData = exported;
         Singleton<SceneManagerFentatra>.Instance.ChangeScene("ClickGame", false);
