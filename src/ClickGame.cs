@@ -80,6 +80,9 @@ public class ClickGame : Singleton<ClickGame>
     {
         gameHud.Init();
         isoTileHandler.Init(curLayerId, mPlanetTimeline, dirtTopArea);
+        // The hero stands where the prefab placed it; its extra sprites sort from there, as a
+        // digger's do once it is placed.
+        hero.UpdateExtraSpritesSortingOrder();
 
         foreach (DefDigger diggerDef in Singleton<DefDataManager>.Instance.GetDiggerDefs())
         {

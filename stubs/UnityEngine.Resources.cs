@@ -155,8 +155,9 @@ namespace UnityEngine
         }
 
         // Values for this component type from the prefab's json; a number for a list of components
-        // means that many placeholder children holding that type, and another field's name puts a
-        // component on that field's object.
+        // means that many placeholder children holding that type, another field's name puts a
+        // component on that field's object, and a type's name under a name that is no field adds a
+        // child holding that type.
         private static void ApplyJson(Component c, List<Type> path)
         {
             string json = Resources.PrefabJson(c.gameObject.mPrefabName);
@@ -170,6 +171,12 @@ namespace UnityEngine
                 foreach (JsonProperty p in values.EnumerateObject()) {
                     FieldInfo f = Json.FindField(c.GetType(), p.Name);
                     if (f == null) {
+                        // No such field, and a component type as the value: a child of that name
+                        // holding it, as a prefab's parts that the code finds by their type.
+                        Type part = p.Value.ValueKind == JsonValueKind.String ? c.GetType().Assembly.GetType(p.Value.GetString()) : null;
+                        if (part != null && CanCreate(part) && !path.Contains(part)) {
+                            NewHolder(c.gameObject, p.Name, part, path);
+                        }
                         continue;
                     }
                     Type element = ListElement(f.FieldType);

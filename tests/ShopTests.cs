@@ -115,6 +115,21 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheHeroAndABoughtDiggerDrawAnExtraSpriteInYOrder()
+    {
+        Game.Boot();
+        Game.data.AddMoney(1e3);
+        Game.game.gameHud.diggerListItems[0].upgradeButtonUiItem.SimulateClick();
+        Game.Frames(1);
+        foreach (Component character in new Component[] { Game.game.hero, Game.Find<Digger>() })
+        {
+            DiggerExtraSprite extra = Assert.Single(character.GetComponentsInChildren<DiggerExtraSprite>());
+            Assert.Equal((int)(Helpers.ScreenExtents.height - extra.YSortMarker.transform.GetPositionY()), extra.sprite.SortingOrder);
+            Assert.Equal(character.GetComponent<SkeletonAnimation>().GetComponent<Renderer>().sortingOrder, extra.sprite.SortingOrder);
+        }
+    }
+
+    [Fact]
     public void HeroLevelsRaiseTheClickDamage()
     {
         Game.Boot();
