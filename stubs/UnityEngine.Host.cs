@@ -36,13 +36,9 @@ namespace UnityEngine
         // Destroys everything and puts time, input, preferences and services back to the start.
         public static void Reset()
         {
+            // A behaviour's exception on the way is logged by its message, then cleared below.
             foreach (GameObject go in SceneObjects().Where(go => go.transform.parent == null)) {
-                try {
-                    Object.Destroy(go);
-                }
-                catch (Exception e) {
-                    Console.WriteLine("Host.Reset: " + e);
-                }
+                Object.Destroy(go);
             }
             sObjects.Clear();
             sScenes.Clear();
