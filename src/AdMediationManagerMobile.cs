@@ -97,6 +97,9 @@ public class AdMediationManagerMobile : IAdMediationManager
 
     public void PlayIncentivizedVideo( RewardedAdType adType )
     {
+        // Reset so a result left over from an earlier ad cannot grant a reward.
+        mGiveReward = false;
+
         switch( adType )
         {
             case RewardedAdType.UnityAds:

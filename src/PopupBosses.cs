@@ -302,6 +302,12 @@ public class PopupBosses : PopupBase
 				this.HandleCloseClicked();
 			}
 		}
+		// A deferred claim dialog also waits out UI that has no close callback here, such as the
+		// rewards summary dialog or a callout.
+		if (this.mKeepTryingToShowRewardsDialog && !Singleton<ModalDialogManager>.Instance.dialogIsShowing && !Singleton<CalloutManager>.Instance.calloutIsShowing && !this.mPurchasingInProgress)
+		{
+			this.ShowRewardsDialogAfterUiDismissedIfNeeded();
+		}
 		// Accumulates frame time and refreshes once per second; subtracting 1 instead of zeroing
 		// keeps the leftover, e.g. 1.02 becomes 0.02.
 		this.mCurTimeS += Time.deltaTime;

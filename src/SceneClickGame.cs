@@ -24,14 +24,14 @@ public class SceneClickGame : SceneBase {
   }
 
   private void Awake() {
+    // Pending save data is applied first, so the planet art and ClickGame start from the loaded
+    // state.
+    Singleton<PlayerDataManager>.Instance.CheckAndLoadPendingBase64SaveData();
     // The planet art is loaded only if it is not already resident, which avoids a reload when this
     // scene is re-entered. The collection name is built from the active planet's def id.
     if (!Singleton<SpriteCollectionManager>.Instance.SpriteCollectionCurrentlyLoaded(SpriteCollectionType.Planet)) {
       Singleton<SpriteCollectionManager>.Instance.LoadSpriteCollection(SpriteCollectionType.Planet, string.Format("Planet{0}SpriteCollection", Singleton<PlayerDataManager>.Instance.activePlanetDef.defId), "cave_wall_overlay", "IsoBlockBottoms", "IsoTiles");
     }
-    // Pending save data is applied before ClickGame is created, so the game starts from the loaded
-    // state.
-    Singleton<PlayerDataManager>.Instance.CheckAndLoadPendingBase64SaveData();
     Singleton<ClickGame>.EnsurePrefab("ClickGame", null);
   }
 

@@ -25,6 +25,8 @@ public class AdsAndAchievementsTests
         Assert.Contains(Analytics.events, e => e.name == "RewardedAdBegin");
 
         Advertisement.testNextResult = ShowResult.Skipped;
+        AdMediationManagerBase.manager.PlayIncentivizedVideo(RewardedAdType.UnityAds);
+        Advertisement.testNextResult = ShowResult.Skipped;
         AdMediationManagerBase.manager.PlayIncentivizedVideo(results.Add);
         Advertisement.testNextResult = ShowResult.Failed;
         AdMediationManagerBase.manager.PlayIncentivizedVideo(results.Add);
