@@ -4,7 +4,6 @@ using Spine;
 using TMPro;
 using DG.Tweening;
 using DG.Tweening.Core;
-using Independent;
 
 public class Digger : SpineCharacterBase
 {

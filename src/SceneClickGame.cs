@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Spine;
 using DG.Tweening.Core;
-using Independent;
 using UnityEngine.Events;
 
 public class SceneClickGame : SceneBase {

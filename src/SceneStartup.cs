@@ -10,7 +10,6 @@ using TMPro;
 using DG.Tweening;
 using Spine;
 using DG.Tweening.Core;
-using Independent;
 using UnityEngine.Events;
 
 /// <summary>
