@@ -242,7 +242,6 @@ public class AdMediationManagerMobile : IAdMediationManager
     //MUTES SOUND WHILE AN AD IS PLAYING
     private void MuteAudio()
     {
-        PlayerDataManager playerDataManager = Singleton<PlayerDataManager>.Instance;
         // Pausing the listener silences all audio without touching the stored music and sound
         // volumes.
         AudioListener.pause = true;

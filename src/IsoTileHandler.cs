@@ -99,7 +99,7 @@ public class IsoTileHandler : MonoBehaviour
         float visibleGameHeight = Helpers.ScreenExtentsHeight;
         float totalIsoTileHeight = visibleGameHeight - loadingBarHeight;
 
-        tk2dTiledSprite wallOverlay = Instantiate(leftWallSpritePrefab) as tk2dTiledSprite;
+        tk2dTiledSprite wallOverlay = Instantiate(leftWallSpritePrefab);
         wallOverlay.SetSprite(mPlanetSpriteCollectionData, mPlanetSpriteCollectionData.GetSpriteIdByName("cave_wall_overlay"));
         mWallTileHeight = wallOverlay.dimensions.y;
         Destroy(wallOverlay.gameObject);
@@ -172,7 +172,7 @@ public class IsoTileHandler : MonoBehaviour
                 }
             }
 
-            // 1.2 - Add the tile component
+            // Add the tile component
             IsoTileBlockLayer curIsoTileLayer = newLayerParent.AddComponent<IsoTileBlockLayer>();
             // Every layer shares the handler's cache list rather than a copy of its own.
             curIsoTileLayer.blockSortingOrderCache = mBlockSortingOrderCache;
@@ -209,7 +209,7 @@ public class IsoTileHandler : MonoBehaviour
         }
         for (int i = 0; i < numDirtTilesNeeded; ++i)
         {
-            tk2dSprite newBgTile = (tk2dSprite)Instantiate(dirtBgSpritePrefab);
+            tk2dSprite newBgTile = Instantiate(dirtBgSpritePrefab);
             newBgTile.SetSprite(mPlanetSpriteCollectionData, mPlanetSpriteCollectionData.GetSpriteIdByName("dirt_bg_1"));
             newBgTile.transform.SetParent(dirtBgParent.transform);
 
@@ -232,7 +232,7 @@ public class IsoTileHandler : MonoBehaviour
     {
         for (int i = 0; i < numWallTilesNeeded; ++i)
         {
-            tk2dTiledSprite newWallTile = Instantiate(leftWallSpritePrefab) as tk2dTiledSprite;
+            tk2dTiledSprite newWallTile = Instantiate(leftWallSpritePrefab);
             newWallTile.SetSprite(mPlanetSpriteCollectionData, mPlanetSpriteCollectionData.GetSpriteIdByName("cave_wall_overlay"));
             newWallTile.transform.SetParent(leftWallParent.transform);
 
@@ -243,7 +243,7 @@ public class IsoTileHandler : MonoBehaviour
 
         for (int i = 0; i < numWallTilesNeeded; ++i)
         {
-            tk2dTiledSprite newWallTile = Instantiate(rightWallSpritePrefab) as tk2dTiledSprite;
+            tk2dTiledSprite newWallTile = Instantiate(rightWallSpritePrefab);
             newWallTile.SetSprite(mPlanetSpriteCollectionData, mPlanetSpriteCollectionData.GetSpriteIdByName("cave_wall_overlay"));
             newWallTile.transform.SetParent(rightWallParent.transform);
 

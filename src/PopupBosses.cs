@@ -1,4 +1,3 @@
-using System;
 using TMPro;
 using UnityEngine;
 
@@ -135,7 +134,7 @@ public class PopupBosses : PopupBase
 		{
             // The no-ad message also resumes a deferred rewards dialog when dismissed, the same as
             // the watch-ad path.
-            DialogDataMessageOneButton dialogData = new DialogDataMessageOneButton(L.Get("NoAdAvailableDesc"), UiTransitionType.Grow, new Action(this.ShowRewardsDialogAfterUiDismissedIfNeeded));
+            DialogDataMessageOneButton dialogData = new DialogDataMessageOneButton(L.Get("NoAdAvailableDesc"), UiTransitionType.Grow, this.ShowRewardsDialogAfterUiDismissedIfNeeded);
             Singleton<ModalDialogManager>.Instance.ShowDialog<DialogMessageOneButton>("Increase ruby drop chance no ad available", dialogData, true, 0.7f, 0f);
 		}
 	}
@@ -160,7 +159,7 @@ public class PopupBosses : PopupBase
 			// Clear the flag before scheduling so repeated close callbacks cannot queue the claim
 			// dialog more than once.
 			this.mKeepTryingToShowRewardsDialog = false;
-			this.CallActionDelayed(new Action(this.ShowRewardsDialog));
+			this.CallActionDelayed(this.ShowRewardsDialog);
 		}
 	}
 
@@ -216,7 +215,7 @@ public class PopupBosses : PopupBase
 	private void ShowRewardsDialog()
 	{
 		bool playerWon = this.mBossManager.playerWon;
-		DialogDataClaimBossRewards dialogData = new DialogDataClaimBossRewards(this.mBossDef, playerWon, new Action(this.RewardsDialogClosedCB), UiTransitionType.None);
+		DialogDataClaimBossRewards dialogData = new DialogDataClaimBossRewards(this.mBossDef, playerWon, this.RewardsDialogClosedCB, UiTransitionType.None);
 		Singleton<ModalDialogManager>.Instance.ShowDialog<DialogClaimBossRewards>("claim boss rewards", dialogData, true, 0.7f, 0f);
 	}
 
@@ -275,7 +274,7 @@ public class PopupBosses : PopupBase
 		// after setup finishes.
 		if (this.mBossManager.bossRewardsReadyToClaim)
 		{
-			this.CallActionDelayed(new Action(this.ShowRewardsDialog), 0f);
+			this.CallActionDelayed(this.ShowRewardsDialog, 0f);
 		}
         // The summary button stays hidden until boss 0 has been completed at least once; a label
         // shows instead.
@@ -333,14 +332,14 @@ public class PopupBosses : PopupBase
 	{
 		// Shows zero once the boss time is over or the remaining time is not positive, so the
 		// label and bar never go negative.
-		float num = 0f;
+		float timeRemainingS = 0f;
 		if (this.mBossData.timeRemainingS > 0f && !this.mBossData.isBossTimeOver)
 		{
-			num = this.mBossData.timeRemainingS;
+			timeRemainingS = this.mBossData.timeRemainingS;
 		}
-		this.timeRemainingLabel.text = Helpers.FormatTimeDaysHoursMinutesAndSeconds(Mathf.RoundToInt(num));
+		this.timeRemainingLabel.text = Helpers.FormatTimeDaysHoursMinutesAndSeconds(Mathf.RoundToInt(timeRemainingS));
 		// Example: 1800 s left of 3600 s fills half the bar.
-		this.timeRemainingProgressBarSimple.SetAmount(num / this.mTotalBossTimeS);
+		this.timeRemainingProgressBarSimple.SetAmount(timeRemainingS / this.mTotalBossTimeS);
 	}
 
 	private void UpdateAdOfferButtonUi()
