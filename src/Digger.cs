@@ -18,13 +18,13 @@ public class Digger : SpineCharacterBase
   protected override void Awake()
   {
     base.Awake();
-    AddAnimation("idle", true);
+    AddAnimation(DiggerAnimationType.Idle, true);
     mExtraSprites = gameObject.GetComponentsInChildren<DiggerExtraSprite>();
   }
 
   private void Start()
   {
-    PlayAnimation("idle", false);
+    PlayAnimation(DiggerAnimationType.Idle, false);
   }
 
   public void Init(int diggerDefId) {

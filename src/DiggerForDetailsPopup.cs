@@ -12,11 +12,11 @@ public class DiggerForDetailsPopup : SpineCharacterBase
     protected override void Awake()
     {
         base.Awake();
-        AddAnimation("idle", true);
+        AddAnimation(DiggerAnimationType.Idle, true);
     }
 
     private void OnEnable()
     {
-        PlayAnimation("idle", true);
+        PlayAnimation(DiggerAnimationType.Idle, true);
     }
 }

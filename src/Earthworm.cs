@@ -24,7 +24,7 @@ public class Earthworm : SpineCharacterBase {
   private void OnEnable() {
     uiItem.OnClick += HandleClick;
     UpdateSortingOrder();
-    PlayAnimation("appear", false);
+    PlayAnimation(EarthwormAnimationType.Appear, false);
     // Pooled instances are re-armed on every enable, so each appearance allows one tap.
     mClickable = true;
   }
@@ -67,7 +67,7 @@ public class Earthworm : SpineCharacterBase {
         }
       }
     }, 0.1f);
-    PlayAnimation("disappear", false);
+    PlayAnimation(EarthwormAnimationType.Disappear, false);
     mIdleTimerRunning = false;
     // Clearing the flag stops the idle timer and blocks double taps until the worm is re-enabled.
     mClickable = false;
@@ -76,9 +76,9 @@ public class Earthworm : SpineCharacterBase {
 
   protected override void Awake() {
     base.Awake();
-    AddAnimation("appear", false);
-    AddAnimation("idle", true);
-    AddAnimation("disappear", false);
+    AddAnimation(EarthwormAnimationType.Appear, false);
+    AddAnimation(EarthwormAnimationType.Idle, true);
+    AddAnimation(EarthwormAnimationType.Disappear, false);
   }
 
   private void Start()  {
@@ -89,12 +89,12 @@ public class Earthworm : SpineCharacterBase {
 
   protected override void AnimationCompleteCB(Spine.AnimationState state, int trackIndex, int loopCount) {
     switch (mCurAnimName) {
-      case "appear":
+      case EarthwormAnimationType.Appear:
         mIdleTimerRunning = true;
         mCurTimeS = 0f;
-        PlayAnimation("idle", false);
+        PlayAnimation(EarthwormAnimationType.Idle, false);
         break;
-      case "disappear":
+      case EarthwormAnimationType.Disappear:
         KillFingerTween();
         this.Recycle<Earthworm>();
         break;
@@ -107,7 +107,7 @@ public class Earthworm : SpineCharacterBase {
     }
     mCurTimeS += Time.deltaTime;
     if (mCurTimeS >= SECONDS_TO_WAIT_BEFORE_GOING_BACK_INTO_GROUND) {
-      PlayAnimation("disappear", false);
+      PlayAnimation(EarthwormAnimationType.Disappear, false);
       mIdleTimerRunning = false;
     }
   }

@@ -48,9 +48,9 @@ public class Hero : SpineCharacterBase {
   {
     base.Awake();
     // The dig animation is registered with idle as its follow-up animation.
-    AddAnimation("dig", false, HeroAnimationType.Idle);
-    AddAnimation("idle", true);
-    AddAnimation("sleep", true);
+    AddAnimation(HeroAnimationType.Dig, false, HeroAnimationType.Idle);
+    AddAnimation(HeroAnimationType.Idle, true);
+    AddAnimation(HeroAnimationType.Sleep, true);
     mExtraSprites = gameObject.GetComponentsInChildren<DiggerExtraSprite>();
   }
 
@@ -59,21 +59,21 @@ public class Hero : SpineCharacterBase {
     mSkeletonAnimation.state.Complete += AnimationCompleteCB;
     SetCorrectSkin();
     UpdateSortingOrder();
-    PlayAnimation("idle", true);
+    PlayAnimation(HeroAnimationType.Idle, true);
   }
 
   public void PlayDigAnimation() {
     // Repeated digs restart the animation, so each tap shows a fresh dig swing.
-    if (mCurAnimName.Equals("dig")) {
+    if (mCurAnimName.Equals(HeroAnimationType.Dig)) {
       RestartAnimation();
     }
     else {
-      PlayAnimation("dig", true);
+      PlayAnimation(HeroAnimationType.Dig, true);
     }
   }
 
   public void PlaySleepAnimation() {
-    PlayAnimation("sleep", false);
+    PlayAnimation(HeroAnimationType.Sleep, false);
   }
 
   public void UpdateExtraSpritesSortingOrder() {
