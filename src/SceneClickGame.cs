@@ -36,10 +36,9 @@ public class SceneClickGame : SceneBase {
 
   protected override void Start() {
     if (Singleton<PlayerDataManager>.Instance.saveDataIsNewerThanGameSaveVersion) {
-      // The number 8 is written into the message as the game's save version. It must be kept in
-      // step with the save format.
-      string version = L.Get("GameSaveVersionError").Replace("[save_version]", Singleton<PlayerDataManager>.Instance.gameSaveVersion.ToString()).Replace("[game_save_version]", 8.ToString()).Replace("[game_version]", "v" + Constants.GAME_VERSION);
-      ErrorHandler.ShowErrorMessageBox(version, false);
+      // The message names the save's version next to the one this build reads.
+      string errorMessage = L.Get("GameSaveVersionError").Replace("[save_version]", Singleton<PlayerDataManager>.Instance.gameSaveVersion.ToString()).Replace("[game_save_version]", Constants.GAME_SAVE_VERSION.ToString()).Replace("[game_version]", "v" + Constants.GAME_VERSION);
+      ErrorHandler.ShowErrorMessageBox(errorMessage, false);
     }
     base.Start();
     // The static flag survives scene reloads, so startup time is logged once per app run.
