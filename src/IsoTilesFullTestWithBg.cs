@@ -159,9 +159,9 @@ public class IsoTilesFullTestWithBg : MonoBehaviour {
       if (tunnelWallOverlay.transform.GetPositionY() >= ((mCurWallTileIndex + 1) * mWallTileHeight) + mWallStartPosY) {
         Transform tile = leftWallSprites[mCurWallTileIndex].transform;
         tile.SetPositionY(tile.GetPositionY() - (leftWallSprites.Count * mWallTileHeight));
-        Transform tile2 = rightWallSprites[mCurWallTileIndex].transform;
+        Transform rightTile = rightWallSprites[mCurWallTileIndex].transform;
         // The right wall copies the left tile's already moved Y, so the two sides stay level.
-        tile2.SetPositionY(tile.GetPositionY());
+        rightTile.SetPositionY(tile.GetPositionY());
         mCurWallTileIndex++;
         // The left list's count drives recycling, so the right list must have at least as many
         // entries.

@@ -134,31 +134,31 @@ public class SceneStartup : SceneBase
     }
 
     private void InitCompanyLogo() {
-      Texture backupLogo = null;
+      Texture logo = null;
       // Qualities 1 and 2 share the 2x logo at 2 pixels per meter; 3 and 4 use the 4x logo.
       if (Constants.TEXTURE_QUALITY == 1 || Constants.TEXTURE_QUALITY == 2) {
         splashSprite.spriteCollectionSize.pixelsPerMeter = 2f;
-        backupLogo = Resources.Load("company_logo_2x") as Texture;
+        logo = Resources.Load("company_logo_2x") as Texture;
       }
       else {
         splashSprite.spriteCollectionSize.pixelsPerMeter = 4f;
-        backupLogo = Resources.Load("company_logo_4x") as Texture;
+        logo = Resources.Load("company_logo_4x") as Texture;
       }
-      splashSprite.texture = backupLogo;
+      splashSprite.texture = logo;
       splashSprite.ForceBuild();
       splashSprite.transform.SetPositionXY(Helpers.ScreenCenterX, Helpers.ScreenCenterY);
     }
 
     private void InitPublisherLogo() {
       Texture oldLogo = splashSprite.texture;
-      Texture backupLogo = null;
+      Texture logo = null;
       if (Constants.TEXTURE_QUALITY == 1 || Constants.TEXTURE_QUALITY == 2) {
-        backupLogo = Resources.Load("publisher_logo_2x") as Texture;
+        logo = Resources.Load("publisher_logo_2x") as Texture;
       }
       else {
-        backupLogo = Resources.Load("publisher_logo_4x") as Texture;
+        logo = Resources.Load("publisher_logo_4x") as Texture;
       }
-      splashSprite.texture = backupLogo;
+      splashSprite.texture = logo;
       splashSprite.ForceBuild();
       splashSprite.transform.SetPositionXY(Helpers.ScreenCenterX, Helpers.ScreenCenterY);
       // The company logo texture is released once the publisher logo replaces it.
