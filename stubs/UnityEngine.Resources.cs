@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's assets: Resources, TextAsset, Texture, and the blank placeholders
-// that take the place of missing prefabs and art (see DESIGN.md "Placeholders").
+// that take the place of missing prefabs and art.
 using System;
 using System.Collections;
 using System.Collections.Generic;
