@@ -180,13 +180,24 @@ public class PopupBosses : PopupBase
         // If a modal dialog, callout or purchase is up, the claim dialog is deferred rather than
         // stacked on top; the flag is consumed later by ShowRewardsDialogAfterUiDismissedIfNeeded
         // when that UI closes.
-        if (Singleton<ModalDialogManager>.Instance.dialogIsShowing || Singleton<CalloutManager>.Instance.calloutIsShowing || this.mPurchasingInProgress)
+        if (this.otherUiIsShowing)
 		{
 			this.mKeepTryingToShowRewardsDialog = true;
 		}
 		else
 		{
 			this.ShowRewardsDialog();
+		}
+	}
+
+	/// <summary>
+	/// A modal dialog, callout or purchase on top of this popup; the claim dialog waits for it.
+	/// </summary>
+	private bool otherUiIsShowing
+	{
+		get
+		{
+			return Singleton<ModalDialogManager>.Instance.dialogIsShowing || Singleton<CalloutManager>.Instance.calloutIsShowing || this.mPurchasingInProgress;
 		}
 	}
 
@@ -303,7 +314,7 @@ public class PopupBosses : PopupBase
 		}
 		// A deferred claim dialog also waits out UI that has no close callback here, such as the
 		// rewards summary dialog or a callout.
-		if (this.mKeepTryingToShowRewardsDialog && !Singleton<ModalDialogManager>.Instance.dialogIsShowing && !Singleton<CalloutManager>.Instance.calloutIsShowing && !this.mPurchasingInProgress)
+		if (this.mKeepTryingToShowRewardsDialog && !this.otherUiIsShowing)
 		{
 			this.ShowRewardsDialogAfterUiDismissedIfNeeded();
 		}
